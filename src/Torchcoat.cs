@@ -46,7 +46,7 @@ public class Torchcoat : EnemyParent
 
         switch (state)
         {
-            case TorchcoatStates.IDLE:
+            case TorchcoatStates.ROAM:
                 // A new roam target is picked only after the current one is reached; the player is
                 // checked only on frames where no new roam target is set.
                 if (agent.pathStatus == NavMeshPathStatus.PathComplete && agent.remainingDistance == 0f)

@@ -1,0 +1,147 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+/// <summary>
+/// Automabotu's idle activity. It builds the graph from the stats: seeing the player in front
+/// starts the charge-up, a finished charge-up dashes at the player, and hitting a wall or slowing
+/// down ends the dash back in idle.
+/// </summary>
+public class AutomabotuActivity : IEnemyAiActivity
+{
+    /// <summary>
+    /// The dash counts as slowed once its speed, after reaching this share of the impulse, falls
+    /// to c_SlowSpeed.
+    /// </summary>
+    private const float c_ActivationShare = 0.5f;
+    private const float c_SlowSpeed = 1f;
+
+    private readonly AutomabotuAnimator animator;
+
+    public IList<(ISensor, IEnemyAiActivity)> Transitions { get; }
+    public IEnemyAiActivity Next { get; set; }
+
+    public AutomabotuActivity(EnemyController enemy, AutomabotuStatsSO stats, AutomabotuAnimator animator)
+    {
+        this.animator = animator;
+        var chargeUp = new ChargeUpActivity(animator);
+        var dash = new DashActivity(enemy, stats, animator);
+
+        Transitions = new List<(ISensor, IEnemyAiActivity)>
+        {
+            (new CanSeePlayerInFrontSensor(enemy, stats.visionRange), chargeUp)
+        };
+        chargeUp.Transitions.Add((new ChargeUpFinished(animator), dash));
+        dash.Transitions.Add((new HasHitWall(enemy), this));
+        dash.Transitions.Add((new HasSlowedDown(enemy, stats.chargeImpulse * c_ActivationShare, c_SlowSpeed), this));
+    }
+
+    public IEnemyAiActivity OnFixedUpdate()
+    {
+        return this;
+    }
+
+    public IEnemyAiActivity OnUpdate()
+    {
+        this.CheckTransitions(out IEnemyAiActivity next);
+        return next ?? this;
+    }
+
+    public void Reset()
+    {
+        animator.Idle();
+    }
+
+    /// <summary>
+    /// Plays the charge-up; its sensor moves on once the clip has run out.
+    /// </summary>
+    private class ChargeUpActivity : IEnemyAiActivity
+    {
+        private readonly AutomabotuAnimator animator;
+
+        public ChargeUpActivity(AutomabotuAnimator animator)
+        {
+            this.animator = animator;
+            Transitions = new List<(ISensor, IEnemyAiActivity)>();
+        }
+
+        public IList<(ISensor, IEnemyAiActivity)> Transitions { get; }
+        public IEnemyAiActivity Next { get; set; }
+
+        public IEnemyAiActivity OnFixedUpdate() => this;
+
+        public IEnemyAiActivity OnUpdate()
+        {
+            this.CheckTransitions(out IEnemyAiActivity next);
+            return next ?? this;
+        }
+
+        public void Reset()
+        {
+            animator.ChargeUp();
+        }
+    }
+
+    private class ChargeUpFinished : ISensor
+    {
+        private readonly AutomabotuAnimator animator;
+        private readonly AbChargeUpState chargeUpState = new();
+
+        public ChargeUpFinished(AutomabotuAnimator animator)
+        {
+            this.animator = animator;
+        }
+
+        public bool CheckSensor() => chargeUpState.HasFinished(animator);
+    }
+
+    /// <summary>
+    /// One impulse toward the player; the player within range is hurt once a dash.
+    /// </summary>
+    private class DashActivity : IEnemyAiActivity
+    {
+        private readonly Rigidbody enemyRigidbody;
+        private readonly Transform enemyTransform;
+        private readonly Transform playerTransform;
+        private readonly HealthSystem playerHpSystem;
+        private readonly AutomabotuStatsSO stats;
+        private readonly AutomabotuAnimator animator;
+        private bool hasHitPlayer;
+
+        public DashActivity(EnemyController enemy, AutomabotuStatsSO stats, AutomabotuAnimator animator)
+        {
+            enemyRigidbody = enemy.rgBody;
+            enemyTransform = enemy.transform;
+            playerTransform = enemy.Player.transform;
+            playerHpSystem = enemy.Player.GetComponent<HealthSystem>();
+            this.stats = stats;
+            this.animator = animator;
+            Transitions = new List<(ISensor, IEnemyAiActivity)>();
+        }
+
+        public IList<(ISensor, IEnemyAiActivity)> Transitions { get; }
+        public IEnemyAiActivity Next { get; set; }
+
+        public IEnemyAiActivity OnFixedUpdate() => this;
+
+        public IEnemyAiActivity OnUpdate()
+        {
+            if (!hasHitPlayer && (playerTransform.position - enemyTransform.position).magnitude <= stats.range)
+            {
+                playerHpSystem.EnemyHit(stats.damage);
+                hasHitPlayer = true;
+            }
+
+            this.CheckTransitions(out IEnemyAiActivity next);
+            return next ?? this;
+        }
+
+        public void Reset()
+        {
+            hasHitPlayer = false;
+            // Flattened so the dash runs along the ground.
+            Vector3 direction = (playerTransform.position - enemyTransform.position).Flattened(Vector3.up).normalized;
+            enemyRigidbody.AddForce(direction * stats.chargeImpulse, ForceMode.Impulse);
+            animator.Attack();
+        }
+    }
+}
