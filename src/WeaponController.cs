@@ -276,9 +276,9 @@ public class WeaponController : MonoBehaviour
 
         var enemyController = other.GetComponent<EnemyController>();
 
-        // Augment hook runs before the null check, so it may receive null when the collider
-        // belongs to an EnemyParent.
-        augmentSystem.OnEnemyHitDamageMultiplier(enemyController);
+        // The augments' multipliers scale the damage; the hook runs before the null check, so it
+        // may receive null when the collider belongs to an EnemyParent.
+        damage *= augmentSystem.OnEnemyHitDamageMultiplier(enemyController);
 
         if (enemyController == null)
         {
