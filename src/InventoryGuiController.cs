@@ -54,6 +54,9 @@ public class InventoryGuiController
             
             onInventoryOpen();
 
+            // Waits a frame so the Inventory press that opened the page is not read as the one
+            // that closes it.
+            yield return null;
             // Either the Menu or the Inventory key closes the page.
             yield return new WaitUntil(() => input.GetKeyDown(ActionKey.Menu) || input.GetKeyDown(ActionKey.Inventory));
             

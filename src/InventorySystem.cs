@@ -83,7 +83,10 @@ public class InventorySystem : MonoBehaviour
             Debug.LogError("Tried to close inventory but slotInteractionHandler is null.");
             return;
         }
-        // Augments are recomputed from the mutation seeds on every close.
+        // The handler hands over its seed lists before it is dropped; augments are recomputed from
+        // the mutation seeds on every close.
+        seedsInInventory = slotInteractionHandler.GetInventory();
+        seedsInMutations = slotInteractionHandler.GetMutationSeeds();
         slotInteractionHandler = null;
         augmentSystem.SyncAugments(GetMutations());
 
