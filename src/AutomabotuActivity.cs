@@ -12,7 +12,7 @@ public class AutomabotuActivity : IEnemyAiActivity
     /// The dash counts as slowed once its speed, after reaching this share of the impulse, falls
     /// to c_SlowSpeed.
     /// </summary>
-    private const float c_ActivationShare = 0.5f;
+    private const float c_ActivationShare = 0.25f;
     private const float c_SlowSpeed = 1f;
 
     private readonly AutomabotuAnimator animator;

@@ -230,8 +230,13 @@ namespace UnityEngine
                 if (down < best) { best = down; axis = k; sign = -1; }
             }
             float shareA = da && db ? 0.5f : da ? 1 : 0;
+            // Two moving bodies share their velocity along the axis, weighted by mass.
+            float shared = da && db ? (ra.velocity[axis] * ra.mass + rbB.velocity[axis] * rbB.mass) / (ra.mass + rbB.mass) : 0;
             Move(ra, axis, sign * best * shareA, dt);
             Move(rbB, axis, -sign * best * (1 - shareA), dt);
+            if (!da || !db) return;
+            var va = ra.velocity; va[axis] = shared; ra.velocity = va;
+            var vb = rbB.velocity; vb[axis] = shared; rbB.velocity = vb;
         }
 
         static void Move(Rigidbody rb, int axis, float amount, float dt)
