@@ -77,6 +77,7 @@ public class EnemyTests
         Host.Execute("hold F");
         Host.Execute("wait 20");
         Assert.False(bulb.IsMoving());
+        Assert.Contains("enemy_bulbhead_stunned", bulb.GetComponent<AudioSource>().played);
         // A shorter second stun does not cut the kick's 1.5 s short; a longer one lengthens it.
         bulb.Stun(0.1f);
         Host.Execute("wait 60");
