@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -15,24 +16,31 @@ public class AutomabotuActivity : IEnemyAiActivity
     private const float c_ActivationShare = 0.25f;
     private const float c_SlowSpeed = 1f;
 
-    private readonly AutomabotuAnimator animator;
+    /// <summary>
+    /// The clip the activity starts with: idle here, the charge-up for the activity the idle
+    /// leads to. Both wait on their sensors alone.
+    /// </summary>
+    private readonly Action startClip;
 
     public IList<(ISensor, IEnemyAiActivity)> Transitions { get; }
     public IEnemyAiActivity Next { get; set; }
 
     public AutomabotuActivity(EnemyController enemy, AutomabotuStatsSO stats, AutomabotuAnimator animator)
+        : this(animator.Idle)
     {
-        this.animator = animator;
-        var chargeUp = new ChargeUpActivity(animator);
+        var chargeUp = new AutomabotuActivity(animator.ChargeUp);
         var dash = new DashActivity(enemy, stats, animator);
 
-        Transitions = new List<(ISensor, IEnemyAiActivity)>
-        {
-            (new CanSeePlayerInFrontSensor(enemy, stats.visionRange), chargeUp)
-        };
+        Transitions.Add((new CanSeePlayerInFrontSensor(enemy, stats.visionRange), chargeUp));
         chargeUp.Transitions.Add((new ChargeUpFinished(animator), dash));
         dash.Transitions.Add((new HasHitWall(enemy), this));
         dash.Transitions.Add((new HasSlowedDown(enemy, stats.chargeImpulse * c_ActivationShare, c_SlowSpeed), this));
+    }
+
+    private AutomabotuActivity(Action startClip)
+    {
+        this.startClip = startClip;
+        Transitions = new List<(ISensor, IEnemyAiActivity)>();
     }
 
     public IEnemyAiActivity OnFixedUpdate()
@@ -48,37 +56,7 @@ public class AutomabotuActivity : IEnemyAiActivity
 
     public void Reset()
     {
-        animator.Idle();
-    }
-
-    /// <summary>
-    /// Plays the charge-up; its sensor moves on once the clip has run out.
-    /// </summary>
-    private class ChargeUpActivity : IEnemyAiActivity
-    {
-        private readonly AutomabotuAnimator animator;
-
-        public ChargeUpActivity(AutomabotuAnimator animator)
-        {
-            this.animator = animator;
-            Transitions = new List<(ISensor, IEnemyAiActivity)>();
-        }
-
-        public IList<(ISensor, IEnemyAiActivity)> Transitions { get; }
-        public IEnemyAiActivity Next { get; set; }
-
-        public IEnemyAiActivity OnFixedUpdate() => this;
-
-        public IEnemyAiActivity OnUpdate()
-        {
-            this.CheckTransitions(out IEnemyAiActivity next);
-            return next ?? this;
-        }
-
-        public void Reset()
-        {
-            animator.ChargeUp();
-        }
+        startClip();
     }
 
     private class ChargeUpFinished : ISensor
