@@ -61,7 +61,7 @@ namespace UnityEngine
             time += deltaTime * speed / Length(CurrentState);
             foreach (var e in events.Where(e => e.state == CurrentState && e.time > before && e.time <= time).ToList())
                 foreach (var mb in gameObject.components.OfType<MonoBehaviour>().ToList())
-                    if (StandIn.HasMessage(mb, e.method)) StandIn.Send(mb, e.method);
+                    StandIn.Send(mb, e.method);
         }
     }
 

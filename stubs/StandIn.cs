@@ -162,9 +162,6 @@ namespace UnityEngine
             catch (TargetInvocationException e) { Report(e.InnerException ?? e); }
         }
 
-        internal static bool HasMessage(MonoBehaviour mb, string message, params Type[] argTypes) =>
-            FindMethod(mb.GetType(), message, argTypes) != null;
-
         static MethodInfo FindMethod(Type type, string name, Type[] argTypes)
         {
             var key = (type, name + ":" + string.Join(",", argTypes.Select(t => t?.Name)));
