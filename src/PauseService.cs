@@ -7,11 +7,11 @@ public class PauseService : MonoBehaviour
     public readonly FrameLock pauseLock = new();
 
     /// <summary>
-    /// Stays null when no Player exists at Start, which makes PauseRoutine throw.
+    /// The systems of the Player on screen, looked up when a pause starts.
     /// </summary>
     private List<MonoBehaviour> systemsToDisable;
 
-    private void Start()
+    private void FindPlayerSystems()
     {
         var player = GameObject.FindGameObjectWithTag("Player");
 
@@ -49,6 +49,8 @@ public class PauseService : MonoBehaviour
     {
         using (pauseLock.Lock())
         {
+            FindPlayerSystems();
+
             // With timeScale 0, the subroutine must wait in unscaled time or it never advances.
             Time.timeScale = 0f;
             Cursor.lockState = CursorLockMode.Confined;

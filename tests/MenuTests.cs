@@ -211,6 +211,19 @@ public class MenuTests
         Host.Execute("hold W 25");
         Host.Execute("hold E");
         Assert.Equal(Scenes.Level1, SceneManager.GetActiveScene().name);
-        Assert.NotNull(GameObject.Find("Player"));
+        var levelPlayer = GameObject.Find("Player");
+
+        // The lab's PauseService stays; a pause stops the level's player, not the lab's.
+        Host.Execute("wait 2");
+        Host.Execute("hold Escape");
+        Host.Execute("wait 1");
+        Assert.Equal(0, Time.timeScale);
+        Assert.True(levelPlayer.GetComponent<PlayerMenuController>().pauseMenu.activeSelf);
+        Host.Execute("hold W 10");
+        Assert.Equal(0, levelPlayer.transform.position.z, 3);
+        Host.Execute("hold Escape");
+        Host.Execute("hold W 10");
+        Assert.Equal(1, Time.timeScale);
+        Assert.True(levelPlayer.transform.position.z > 0.1f);
     }
 }
