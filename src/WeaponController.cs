@@ -171,7 +171,7 @@ public class WeaponController : MonoBehaviour
                 // are always released.
                 yield return new WaitWhileWithTimeout(() => !isKicking, 0.6f);
 
-                mixerBehaviour.PlaySound(punchClipName, source);
+                mixerBehaviour.PlaySound(kickClipName, source);
 
                 //deal damage
 
@@ -182,7 +182,7 @@ public class WeaponController : MonoBehaviour
                 if (hit.HasValue)
                 {
                     // Only objects tagged Enemy are kicked; they are expected to carry an
-                    // EnemyController and a Rigidbody.
+                    // EnemyController or an EnemyParent, and a Rigidbody.
                     if (hit.Value.transform.CompareTag("Enemy"))
                     {
                         OnKickHit(hit.Value);
@@ -207,8 +207,16 @@ public class WeaponController : MonoBehaviour
         var force = playerTransform.up * kickUpForce + playerTransform.forward * kickBackForce;
 
         var enemyController = hit.collider.GetComponent<EnemyController>();
-        enemyController.AddDamage(kickDamage);
-        enemyController.Stun(kickStunDuration);
+        if (enemyController == null)
+        {
+            // An EnemyParent has no stun; it only takes the damage.
+            FindEnemyParent(hit.collider).AddDamage(kickDamage);
+        }
+        else
+        {
+            enemyController.AddDamage(kickDamage);
+            enemyController.Stun(kickStunDuration);
+        }
         hit.rigidbody.AddForce(force, ForceMode.Impulse);
         mixerBehaviour.PlaySound(punchHitClipName, source);
 
@@ -282,17 +290,24 @@ public class WeaponController : MonoBehaviour
 
         if (enemyController == null)
         {
-            // Falls back to an EnemyParent on the collider itself or its direct parent.
-            var enemyParent = other.GetComponent<EnemyParent>();
-            if (enemyParent == null)
-            {
-                enemyParent = other.transform.parent.GetComponent<EnemyParent>();
-            }
-            enemyParent.AddDamage(damage);
+            FindEnemyParent(other).AddDamage(damage);
             return;
         }
 
         enemyController.AddDamage(damage);
+    }
+
+    /// <summary>
+    /// Falls back to an EnemyParent on the collider itself or its direct parent.
+    /// </summary>
+    static EnemyParent FindEnemyParent(Collider other)
+    {
+        var enemyParent = other.GetComponent<EnemyParent>();
+        if (enemyParent == null)
+        {
+            enemyParent = other.transform.parent.GetComponent<EnemyParent>();
+        }
+        return enemyParent;
     }
 
 }

@@ -8,13 +8,6 @@ public class EnemyTests
 {
     static float Health => Player.GetComponent<HealthSystem>().health;
 
-    static void WalkTo(GameObject target, float distance, float turn = 0)
-    {
-        if (turn != 0) Host.Execute($"mouse {turn / 18} 0 9");
-        for (int i = 0; i < 2000 && (target.transform.position - Player.transform.position).magnitude > distance; i++)
-            Host.Execute("hold W");
-    }
-
     [Fact]
     public void BulbHeadChasesSwingsAndDies()
     {

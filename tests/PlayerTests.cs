@@ -20,6 +20,13 @@ public class PlayerTests
 
     internal static T Get<T>(string name) => GameObject.Find(name).GetComponent<T>();
 
+    internal static void WalkTo(GameObject target, float distance, float turn = 0)
+    {
+        if (turn != 0) Host.Execute($"mouse {turn / 18} 0 9");
+        for (int i = 0; i < 2000 && (target.transform.position - Player.transform.position).magnitude > distance; i++)
+            Host.Execute("hold W");
+    }
+
     /// <summary>Runs frames one at a time and gathers what the probe reads after each.</summary>
     internal static List<T> Watch<T>(int frames, System.Func<T> probe)
     {
@@ -104,6 +111,17 @@ public class PlayerTests
         Host.Execute("hold F");
         Host.Execute("wait 30");
         Assert.Equal(85, bulb.health);
+        Assert.Contains("player_kick_swing", Player.GetComponent<AudioSource>().played);
+
+        // An EnemyParent takes the kick's damage too: two kicks of 15 bring the Automabot below 75.
+        Start();
+        var robot = GameObject.Find("Automabot");
+        WalkTo(robot, 1.8f, 135);
+        Host.Execute("hold F");
+        Host.Execute("wait 90");
+        Host.Execute("hold F");
+        Host.Execute("wait 30");
+        Assert.Equal(1, robot.GetComponent<Animator>().GetFloat("Damage"));
     }
 
     [Fact]
