@@ -59,17 +59,19 @@ public class AutomabotuActivity : IEnemyAiActivity
         startClip();
     }
 
+    /// <summary>
+    /// Passes once the animator has left its charge-up state, also when the clip ended during a stun.
+    /// </summary>
     private class ChargeUpFinished : ISensor
     {
         private readonly AutomabotuAnimator animator;
-        private readonly AbChargeUpState chargeUpState = new();
 
         public ChargeUpFinished(AutomabotuAnimator animator)
         {
             this.animator = animator;
         }
 
-        public bool CheckSensor() => chargeUpState.HasFinished(animator);
+        public bool CheckSensor() => animator.GetState() is not AbChargeUpState;
     }
 
     /// <summary>

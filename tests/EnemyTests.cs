@@ -79,6 +79,17 @@ public class EnemyTests
         Host.Execute("wait 40");
         Assert.False(bulb.IsMoving());
         Assert.Contains(true, Watch(60, bulb.IsMoving));
+
+        // An Automabotu kicked during its charge-up, whose clip ends in the stun, dashes after it.
+        Start();
+        var clips = Get<AutomabotuAnimator>("Automabotu").animator;
+        Host.Execute("mouse 90 0 1");
+        Host.Execute("hold W 100");
+        while (clips.CurrentState != "Charge_up_front 0") Host.Execute("wait 1");
+        Host.Execute("hold F");
+        Host.Execute("wait 60");
+        Assert.Equal("Idle_front 0", clips.CurrentState);
+        Assert.Contains("Run_front 0", Watch(60, () => clips.CurrentState));
     }
 
     [Fact]
