@@ -26,7 +26,9 @@ public class WallRunAugment : IAugment {
             return;
         }
 
-        // A fall is stopped on the wall; sideways speed is left as it is.
+        // A rise is left to gravity, so a jump peaks as usual; a fall is then stopped on the wall,
+        // and sideways speed is left as it is.
+        if (rigidbody.velocity.y > 0) return;
         if (rigidbody.velocity.y < 0)
             rigidbody.AddForce(Vector3.up * -rigidbody.velocity.y * config.gravityCounter, ForceMode.VelocityChange);
         rigidbody.AddForce(-Physics.gravity * config.gravityCounter, ForceMode.Acceleration);

@@ -105,13 +105,15 @@ public class AugmentTests
     public void WallRunHoldsThePlayerOnAWallUntilItLeaves()
     {
         var player = Grant(AugmentEnum.WallRun);
-        Host.Execute("hold W 60");
+        Host.Execute("hold W 80");
+        Host.Execute("hold A 40");
         Host.Execute("hold Space A");
         Host.Execute("hold A 60");
         Assert.InRange(player.transform.position.x, -2.1f, -1.9f);
-        Assert.True(player.transform.position.y > 1.5f);
+        // It holds on at the peak of a plain jump (1.78), not climbing the wall.
+        Assert.InRange(player.transform.position.y, 1.5f, 1.85f);
         Host.Execute("hold A 30");
-        Assert.True(player.transform.position.y > 1.5f);
+        Assert.InRange(player.transform.position.y, 1.5f, 1.85f);
 
         Host.Execute("hold D 10");
         Host.Execute("wait 40");
