@@ -67,7 +67,7 @@ namespace UnityEngine
         public Vector3 center => (min + max) / 2;
         public Vector3 size => max - min;
         public bool Contains(Vector3 p) =>
-            p.x > min.x && p.x < max.x && p.y > min.y && p.y < max.y && p.z > min.z && p.z < max.z;
+            p.x >= min.x && p.x <= max.x && p.y >= min.y && p.y <= max.y && p.z >= min.z && p.z <= max.z;
     }
 
     public abstract class Collider : Component

@@ -70,10 +70,15 @@ public class PlayerTests
         var hands = Get<PlayerAnimator>("Player").handAnimator;
         Host.Execute("hold W 75");
         Host.Execute("wait 30");
+        // A jump's punch, with the starting level camera.
+        Host.Execute("hold Space");
+        Host.Execute("hold Mouse0 10");
+        Host.Execute("wait 40");
+        float air = 100 - bulb.health;
 
         Host.Execute("hold Mouse0 10");
         var effects = Watch(50, () => GameObject.Find("HitParticles(Clone)") != null);
-        float light = 100 - bulb.health;
+        float light = 100 - bulb.health - air;
         // The hit's effect shows, then removes itself once its clip has run.
         Assert.Contains(true, effects);
         Assert.False(effects[^1]);
@@ -83,14 +88,9 @@ public class PlayerTests
         Host.Execute("hold Mouse0 130");
         var clips = Watch(60, () => hands.CurrentState);
         Assert.Contains(clips, c => c.StartsWith("heavy-punch"));
-        Assert.Equal(light + 40, 100 - bulb.health, 3);
-
-        // DebugSystem grants FalconPunch: in the air the same light punch does twice the damage.
-        float before = bulb.health;
-        Host.Execute("hold Space");
-        Host.Execute("hold Mouse0 10");
-        Host.Execute("wait 40");
-        Assert.InRange(before - bulb.health, 2 * light - 1, 2 * light + 1);
+        Assert.Equal(air + light + 40, 100 - bulb.health, 3);
+        // DebugSystem grants FalconPunch: in the air the same light punch did twice the damage.
+        Assert.InRange(air, 2 * light - 1, 2 * light + 1);
     }
 
     [Fact]
