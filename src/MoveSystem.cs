@@ -173,7 +173,7 @@ public class MoveSystem : MonoBehaviour
 
     bool ShouldJump()
     {
-        return !this.generalMoveLock.IsLocked && !this.jumpLock.IsLocked && this.inputManager.GetKeyDown(ActionKey.Jump);
+        return this.isGrounded && !this.generalMoveLock.IsLocked && !this.jumpLock.IsLocked && this.inputManager.GetKeyDown(ActionKey.Jump);
     }
 
     IEnumerator Jump()

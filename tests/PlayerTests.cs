@@ -60,6 +60,14 @@ public class PlayerTests
         Host.Execute("wait 90");
         Assert.InRange(player.transform.position.y, 0.95f, 1.05f);
         Assert.Equal(new[] { "player_jump", "player_land" }, source.played.Where(c => c != "walk"));
+
+        // Set on top of the WallRunWall, the player walks off its end: Space while falling does not jump.
+        player.transform.position = new Vector3(-3, 6, 11);
+        Host.Execute("wait 30");
+        while (player.transform.position.y > 5.7f) Host.Execute("hold W");
+        float ledge = player.transform.position.y;
+        Host.Execute("hold Space");
+        Assert.All(Watch(20, () => player.transform.position.y), y => Assert.True(y < ledge));
     }
 
     [Fact]
