@@ -13,10 +13,10 @@ public class ServiceLocatorSingleton : MonoBehaviour
 
     void Awake()
     {
-        // A duplicate from a later scene removes only this component, not its GameObject.
+        // A duplicate from a later scene removes its whole GameObject, with its services.
         if (Instance != null)
         {
-            Destroy(this);
+            Destroy(gameObject);
             return;
         }
 

@@ -213,8 +213,10 @@ public class MenuTests
         Assert.Equal(Scenes.Level1, SceneManager.GetActiveScene().name);
         var levelPlayer = GameObject.Find("Player");
 
-        // The lab's PauseService stays; a pause stops the level's player, not the lab's.
+        // The lab's services stay and the level's copy goes; a pause stops the level's player, not the lab's.
         Host.Execute("wait 2");
+        Assert.Single(Object.FindObjectsOfType<PauseService>());
+        Assert.Single(Object.FindObjectsOfType<InputManager>());
         Host.Execute("hold Escape");
         Host.Execute("wait 1");
         Assert.Equal(0, Time.timeScale);
