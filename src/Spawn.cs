@@ -46,9 +46,8 @@ public class Spawn : MonoBehaviour
                 flingDirection.x = randomizedFling * scatterMultiplier;
                 randomizedFling = Random.Range(-1.0f, 1.0f);
                 flingDirection.y = randomizedFling * scatterMultiplier;
-                // The force is applied to the spawner's own Rigidbody, not to the new enemy;
-                // flingDirection.z is never set, so it stays zero.
-                rb.AddForce(flingDirection);
+                // The force flings the new enemy; flingDirection.z is never set, so it stays zero.
+                go.GetComponent<Rigidbody>().AddForce(flingDirection);
                 // Byte counts stop at zero because of the > 0 check above.
                 numberOfBulbheads--;
             }
@@ -59,7 +58,7 @@ public class Spawn : MonoBehaviour
                 flingDirection.x = randomizedFling * scatterMultiplier;
                 randomizedFling = Random.Range(-1.0f, 1.0f);
                 flingDirection.y = randomizedFling * scatterMultiplier;
-                rb.AddForce(flingDirection);
+                go.GetComponent<Rigidbody>().AddForce(flingDirection);
                 numberOfAutomabots--;
             }
             if (numberOfTorchcoats > 0)
@@ -69,7 +68,7 @@ public class Spawn : MonoBehaviour
                 flingDirection.x = randomizedFling * scatterMultiplier;
                 randomizedFling = Random.Range(-1.0f, 1.0f);
                 flingDirection.y = randomizedFling * scatterMultiplier;
-                rb.AddForce(flingDirection);
+                go.GetComponent<Rigidbody>().AddForce(flingDirection);
                 numberOfTorchcoats--;
             }
         }
