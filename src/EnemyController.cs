@@ -63,7 +63,7 @@ public class EnemyController : MonoBehaviour
     private void Update()
     {
         // Death is checked in Update, so health may drop below zero for a frame before Die runs;
-        // after that the AI is never advanced again.
+        // from then on neither Update nor FixedUpdate advances the AI.
         if (health <= 0)
         {
             Die();
@@ -75,6 +75,10 @@ public class EnemyController : MonoBehaviour
 
     private void FixedUpdate()
     {
+        if (health <= 0)
+        {
+            return;
+        }
         enemyAi = enemyAi.OnFixedUpdate();
     }
 
