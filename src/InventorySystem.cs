@@ -39,12 +39,6 @@ public class InventorySystem : MonoBehaviour
     public void Update()
     {
         guiController.OnUpdate(this);
-
-        if (Input.GetKeyDown(KeyCode.I))
-        {
-            inventoryPage.SetActive(true);
-            OnInventoryOpen();
-        }
     }
 
     private void OnInventoryOpen()

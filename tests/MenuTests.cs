@@ -51,6 +51,15 @@ public class MenuTests
         Assert.False(inventory.inventoryPage.activeSelf);
         Assert.Equal(1, Time.timeScale);
         Assert.Equal(new[] { AugmentEnum.GraspingVines, AugmentEnum.GroundStomp }, inventory.GetMutations().OrderBy(a => a));
+
+        // I during a punch opens the page once the punch is over, and I closes it.
+        Host.Execute("hold Mouse0");
+        Host.Execute("hold I");
+        Host.Execute("wait 120");
+        Assert.True(inventory.inventoryPage.activeSelf);
+        Host.Execute("hold I");
+        Assert.False(inventory.inventoryPage.activeSelf);
+        Assert.Equal(1, Time.timeScale);
     }
 
     [Fact]
