@@ -29,10 +29,12 @@ public class TerminalController : MonoBehaviour
     private IEnumerator FlipLeverAnimations()
     {
         animator.Play(terminalAnimation, layer: 0, normalizedTime: 0);
-        // AnimatorStateInfo is a struct, so this is a snapshot taken once and the wait condition
-        // reads fixed values.
-        AnimatorStateInfo relevantState = animator.GetCurrentAnimatorStateInfo(0);
-        yield return new WaitUntil(() => relevantState.normalizedTime > 0 || !relevantState.IsName(terminalAnimation));
+        // AnimatorStateInfo is a struct, so the wait condition takes a fresh one each time it runs.
+        yield return new WaitUntil(() =>
+        {
+            AnimatorStateInfo relevantState = animator.GetCurrentAnimatorStateInfo(0);
+            return relevantState.normalizedTime > 0 || !relevantState.IsName(terminalAnimation);
+        });
         redButton.material = redDefaultMaterial;
         greenButton.material = greenGlowMaterial;
         // A short pause so the green glow can be seen before the scene changes.
