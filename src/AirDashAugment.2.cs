@@ -1,5 +1,7 @@
 using UnityEngine;
 
+namespace AugmentVariants;
+
 /// <summary>
 /// Unlocked ability that, on an Augment key press, redirects the player's current speed into a dash
 /// and adds a fixed boost.

@@ -104,4 +104,13 @@ public class InputManager : MonoBehaviour
         return axis.normalized;
     }
 
+    /// <summary>
+    /// The move axis as a local direction on the ground plane: x stays x, y becomes z.
+    /// </summary>
+    public Vector3 GetMoveDirection()
+    {
+        Vector2 axis = GetMoveAxis();
+        return new Vector3(axis.x, 0, axis.y);
+    }
+
 }

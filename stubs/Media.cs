@@ -167,6 +167,7 @@ namespace UnityEngine
         public struct MainModule
         {
             public float duration { get; set; }
+            public float startSpeed { get; set; }
         }
 
         /// <summary>Host-only: the length of the effect.</summary>
