@@ -14,6 +14,10 @@ public class CameraPixelationPostProcess : MonoBehaviour {
         material = new Material(shader);
     }
 
+    void OnDestroy() {
+        Destroy(material);
+    }
+
     void OnRenderImage(RenderTexture source, RenderTexture destination)
     {
         // Strength is pushed each frame, so changes to intensity take effect live.

@@ -44,8 +44,8 @@ public class HealthSystem : MonoBehaviour
     public void FixedUpdate()
     {
         AnimateFace();
-        // Death needs health below 0; exactly 0 does not trigger it.
-        if (health < 0) Die();
+        // Death comes once health is down to 0.
+        if (health <= 0) Die();
     }
 
     /// <summary>

@@ -224,9 +224,8 @@ public class WeaponController : MonoBehaviour
         Vector3 closestPoint = hit.collider.ClosestPoint(transform.position);
         particleInstance = Instantiate(particlePrefab, closestPoint, Quaternion.identity).GetComponent(typeof(ParticleSystem)) as ParticleSystem;
         particleInstance.Play();
-        // Destroy is given the ParticleSystem component, so only that component is removed after
-        // playback.
-        Destroy(particleInstance, particleInstance.main.duration + 0.1f);
+        // The particle's whole GameObject is removed after playback.
+        Destroy(particleInstance.gameObject, particleInstance.main.duration + 0.1f);
     }
 
 
@@ -276,7 +275,7 @@ public class WeaponController : MonoBehaviour
         Vector3 closestPoint = other.ClosestPoint(transform.position);
         particleInstance = Instantiate(particlePrefab, closestPoint, Quaternion.identity).GetComponent(typeof(ParticleSystem)) as ParticleSystem;
         particleInstance.Play();
-        Destroy(particleInstance, particleInstance.main.duration + 0.1f);
+        Destroy(particleInstance.gameObject, particleInstance.main.duration + 0.1f);
     }
 
     void DealDamage(Collider other, float damage)
