@@ -36,12 +36,12 @@ public class AbAttackingState : IAnimationState<AutomabotuAnimator>
     {
         // Health of 39 or more selects set 0, anything lower selects set 1; sets 2 and 3 are never
         // chosen here.
-        int health = animator.enemyController.health >= 39 ? 0 : 1;
+        int healthSet = animator.enemyController.health >= 39 ? 0 : 1;
 
-        string[] step1 = s_AttackStates[health];
+        string[] attackSet = s_AttackStates[healthSet];
         // Random.Range with int bounds excludes the upper bound, so any of the four clips in the
         // set can be picked.
-        return step1[UnityEngine.Random.Range(0, step1.Length)];
+        return attackSet[UnityEngine.Random.Range(0, attackSet.Length)];
     }
 
     public bool HasFinished(AutomabotuAnimator animator)

@@ -15,7 +15,7 @@ public class AutomabotuStatsSO : EnemyInfoSo
     /// </summary>
     public override IEnemyAiActivity GetActivity(EnemyController controller)
     {
-        AutomabotuAnimator automatobotAnimator = (AutomabotuAnimator)controller.animator;
-        return new AutomabotuActivity(controller, this, automatobotAnimator);
+        AutomabotuAnimator automabotuAnimator = (AutomabotuAnimator)controller.animator;
+        return new AutomabotuActivity(controller, this, automabotuAnimator);
     }
 }

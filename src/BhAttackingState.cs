@@ -13,8 +13,8 @@ public class BhAttackingState : IAnimationState<BulbHeadAnimator>
 
 	private string GetRelevantAnimation(BulbHeadAnimator animator)
 	{
-		int health = animator.enemyController.health >= 39 ? 0 : 1;
-		return s_AttackStates[health];
+		int healthSet = animator.enemyController.health >= 39 ? 0 : 1;
+		return s_AttackStates[healthSet];
 	}
 
 	public bool HasFinished(BulbHeadAnimator animator)

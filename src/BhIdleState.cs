@@ -17,8 +17,8 @@ public class BhIdleState : IAnimationState<BulbHeadAnimator>
 
 	public void Execute(BulbHeadAnimator animator)
 	{
-		int health = animator.enemyController.health >= 39 ? 0 : 1;
-		string state = s_IdleStates[health];
+		int healthSet = animator.enemyController.health >= 39 ? 0 : 1;
+		string state = s_IdleStates[healthSet];
 		// Skips the replay while the matching clip is inside its first loop.
 		if (animator.IsPlayingAnimation(state)) return;
 

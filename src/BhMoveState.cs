@@ -16,9 +16,9 @@ public class BhMoveState : IAnimationState<BulbHeadAnimator>
 
 	public void Execute(BulbHeadAnimator animator)
 	{
-		int health = animator.enemyController.health >= 39 ? 0 : 1;
+		int healthSet = animator.enemyController.health >= 39 ? 0 : 1;
 		
-		string state = s_MoveStates[health];
+		string state = s_MoveStates[healthSet];
 		// Skips the replay while the matching clip is inside its first loop.
 		if (animator.IsPlayingAnimation(state)) return;
 

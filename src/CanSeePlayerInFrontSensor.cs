@@ -19,10 +19,10 @@ public class CanSeePlayerInFrontSensor : ISensor
 
     public bool CheckSensor()
     {
-        Vector3 enemyTransform = enemy.transform.position;
-        Vector3 playerDirection = enemy.Player.transform.position - enemyTransform;
+        Vector3 enemyPosition = enemy.transform.position;
+        Vector3 playerDirection = enemy.Player.transform.position - enemyPosition;
         // The ray stops at maximumDistance; a player farther away counts as unseen.
-        if (!Physics.Raycast(enemyTransform, playerDirection, out RaycastHit hitInfo, maximumDistance, raycastMask))
+        if (!Physics.Raycast(enemyPosition, playerDirection, out RaycastHit hitInfo, maximumDistance, raycastMask))
         {
             return false;
         }

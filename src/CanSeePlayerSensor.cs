@@ -19,9 +19,9 @@ public class CanSeePlayerSensor : ISensor
 
     public bool CheckSensor()
     {
-        Vector3 enemyTransform = enemy.transform.position;
-        Vector3 direction = enemy.Player.transform.position - enemyTransform;
-        if (!Physics.Raycast(enemyTransform, direction, out RaycastHit hitInfo, maximumDistance, raycastMask))
+        Vector3 enemyPosition = enemy.transform.position;
+        Vector3 direction = enemy.Player.transform.position - enemyPosition;
+        if (!Physics.Raycast(enemyPosition, direction, out RaycastHit hitInfo, maximumDistance, raycastMask))
         {
             return false;
         }
@@ -29,7 +29,7 @@ public class CanSeePlayerSensor : ISensor
         if (canSeePlayer)
         {
             // Debug aid only; shows the ray in the Scene view for one second.
-            Debug.DrawRay(enemyTransform, direction, Color.red, 1f);
+            Debug.DrawRay(enemyPosition, direction, Color.red, 1f);
         }
         return canSeePlayer;
     }

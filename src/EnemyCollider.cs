@@ -2,15 +2,15 @@ using UnityEngine;
 
 public class EnemyCollider : MonoBehaviour
 {
-    Automabot ec;
+    Automabot automabot;
     private void Start()
     {
         // Needs an Automabot on the direct parent.
-        ec = transform.parent.GetComponent<Automabot>();
+        automabot = transform.parent.GetComponent<Automabot>();
     }
     private void OnCollisionEnter(Collision collision)
     {
         // Passes child collisions on so they can also end a dash.
-        ec.OnCollisionEnter(collision);
+        automabot.OnCollisionEnter(collision);
     }
 }

@@ -8,7 +8,7 @@ using UnityEngine;
 public class GrappleAugment : IAugment {
     private readonly Transform playerTransform;
     private readonly Rigidbody playerRigidbody;
-    private readonly MoveSystem moveSystemSystem;
+    private readonly MoveSystem moveSystem;
     private readonly WeaponController weaponController;
     private readonly HitScanController hitScanner;
     private readonly WaterSystem waterSystem;
@@ -23,7 +23,7 @@ public class GrappleAugment : IAugment {
 
     public GrappleAugment(GameObject player, GrappleConfig grappleConfig) {
         animator = player.GetComponent<PlayerAnimator>();
-        moveSystemSystem = player.GetComponent<MoveSystem>();
+        moveSystem = player.GetComponent<MoveSystem>();
         waterSystem = player.GetComponent<WaterSystem>();
         weaponController = player.GetComponent<WeaponController>();
         hitScanner = player.GetComponentInChildren<HitScanController>();
@@ -40,7 +40,7 @@ public class GrappleAugment : IAugment {
         // The coroutine runs on the MoveSystem component, so it stops if that component is
         // disabled or destroyed.
         if (inputManager.GetKeyDown(ActionKey.Augment) && IsGrappleAvailable())
-            moveSystemSystem.StartCoroutine(Grapple());
+            moveSystem.StartCoroutine(Grapple());
 
         // Rope is redrawn every frame because both ends can move.
         if (grappleLock.IsLocked && rope != null && targetGrapplePoint != null)
@@ -52,7 +52,7 @@ public class GrappleAugment : IAugment {
         // through the using blocks.
         using (grappleLock.Lock())
         using (weaponController.punchLock.Lock())
-        using (moveSystemSystem.generalMoveLock.Lock()) {
+        using (moveSystem.generalMoveLock.Lock()) {
             if (!IsHitValid(out Transform hit)) yield break;
 
             // Water is spent only after a valid hit, so a miss costs nothing.

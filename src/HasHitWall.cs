@@ -5,26 +5,26 @@ using UnityEngine;
 /// </summary>
 public class HasHitWall : ISensor, ICollisionHandler
 {
-    private bool hasHitEnemy;
+    private bool hasHitWall;
 
     private readonly EnemyController enemy;
 
     public HasHitWall(EnemyController enemy)
     {
         this.enemy = enemy;
-        hasHitEnemy = false;
+        hasHitWall = false;
     }
 
     public bool CheckSensor()
     {
-        return hasHitEnemy;
+        return hasHitWall;
     }
 
     public void HandleCollisions(Collision col)
     {
         if (col.collider.CompareTag("Environment"))
         {
-            hasHitEnemy = true;
+            hasHitWall = true;
         }
     }
 
@@ -33,7 +33,7 @@ public class HasHitWall : ISensor, ICollisionHandler
         // Subscribing on Reset means the sensor hears collisions only after its first Reset; the
         // set stops a second Reset from adding it twice.
         enemy.SubscribeToCollisions(this);
-        hasHitEnemy = false;
+        hasHitWall = false;
     }
 
     public void Disable()
