@@ -114,7 +114,7 @@ public class AirDashAugment : IAugment
     private IEnumerator RevertCamera(float duration)
     {
         // The reverse blends from whatever tilt is current, including any drift.
-        Quaternion rotationToRevert = cameraHolderTransform.transform.localRotation;
+        Quaternion rotationToRevert = cameraHolderTransform.localRotation;
         Quaternion destinationRotation = Quaternion.identity;
 
         float time = 0;

@@ -27,7 +27,7 @@ public class HitScanController : MonoBehaviour
     /// </summary>
     public RaycastHit? ShootRay(float distance)
     {
-        var startLocation = frontalRay.transform.position;
+        var startLocation = frontalRay.position;
         var direction = frontalRay.forward;
         Debug.DrawRay(startLocation, direction * distance, Color.cyan, 1);
 

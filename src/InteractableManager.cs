@@ -36,7 +36,7 @@ public class InteractableManager : MonoBehaviour
         // one switches to any remaining object, or to none.
         if (interactable == highlightedInteractable)
         {
-            var switchTo = activeInteractables.FirstOrDefault() ?? null;
+            var switchTo = activeInteractables.FirstOrDefault();
             SwitchForInteractable(switchTo);
         }
     }

@@ -30,8 +30,7 @@ public class PlayerIdleState : IAnimationState<PlayerAnimator>
 
     public void Execute(PlayerAnimator animator)
     {
-        // Truncation means only whole-unit water changes count.
-        int currentWater = (int)animator.waterSystem.CurrentWater;
+        int currentWater = animator.waterSystem.CurrentWater;
 
         bool hasWaterLevelChanged = lastWaterLevel != currentWater;
         lastWaterLevel = currentWater;

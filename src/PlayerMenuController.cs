@@ -54,7 +54,7 @@ public class PlayerMenuController : MonoBehaviour
     public void Options()
     {
         // The options menu is parented to the pause menu, so it is hidden along with it.
-        var go = Instantiate(optionsMenuPrefab, pauseMenu.transform);
+        Instantiate(optionsMenuPrefab, pauseMenu.transform);
     }
 
     public void Quit()

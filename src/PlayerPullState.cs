@@ -40,7 +40,7 @@ public class PlayerPullState : IAnimationState<PlayerAnimator>
     public void OnStart(PlayerAnimator animator)
     {
         // Taking the baseline here keeps the first frame from counting as a water change.
-        currentWaterLevel = (int)animator.waterSystem.CurrentWater;
+        currentWaterLevel = animator.waterSystem.CurrentWater;
         // Each start makes a new enumerator, so a re-grapple begins from the wind-up.
         pullExecutor = PullExecutor(animator);
     }
@@ -100,7 +100,7 @@ public class PlayerPullState : IAnimationState<PlayerAnimator>
 
     private bool HasWaterLevelChanged(PlayerAnimator animator)
     {
-        int currentWater = (int)animator.waterSystem.CurrentWater;
+        int currentWater = animator.waterSystem.CurrentWater;
 
         bool hasWaterLevelChanged = currentWaterLevel != currentWater;
         currentWaterLevel = currentWater;

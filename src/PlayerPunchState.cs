@@ -131,7 +131,7 @@ public class PlayerPunchState : IAnimationState<PlayerAnimator>
 
     private bool HasWaterLevelChanged(PlayerAnimator animator)
     {
-        int currentWater = (int)animator.waterSystem.CurrentWater;
+        int currentWater = animator.waterSystem.CurrentWater;
 
         bool hasWaterLevelChanged = currentWaterLevel != currentWater;
         currentWaterLevel = currentWater;
@@ -187,7 +187,7 @@ public class PlayerPunchState : IAnimationState<PlayerAnimator>
     private IEnumerator<bool> HandExecutor(PlayerAnimator animator)
     {
         // Takes the baseline so the first check does not see a change.
-        currentWaterLevel = (int)animator.waterSystem.CurrentWater;
+        currentWaterLevel = animator.waterSystem.CurrentWater;
 
         string chargeAnimation = PickCorrectAnimation(animator,s_LeftChargeLoop,s_RightChargeLoop);
         animator.handAnimator.Play(chargeAnimation, 0, 0);

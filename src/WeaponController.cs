@@ -222,7 +222,7 @@ public class WeaponController : MonoBehaviour
 
         //instantiate particle when hit
         Vector3 closestPoint = hit.collider.ClosestPoint(transform.position);
-        particleInstance = Instantiate(particlePrefab, closestPoint, Quaternion.identity).GetComponent(typeof(ParticleSystem)) as ParticleSystem;
+        particleInstance = Instantiate(particlePrefab, closestPoint, Quaternion.identity).GetComponent<ParticleSystem>();
         particleInstance.Play();
         // The particle's whole GameObject is removed after playback.
         Destroy(particleInstance.gameObject, particleInstance.main.duration + 0.1f);
@@ -273,7 +273,7 @@ public class WeaponController : MonoBehaviour
 
         //instantiate particle when hit
         Vector3 closestPoint = other.ClosestPoint(transform.position);
-        particleInstance = Instantiate(particlePrefab, closestPoint, Quaternion.identity).GetComponent(typeof(ParticleSystem)) as ParticleSystem;
+        particleInstance = Instantiate(particlePrefab, closestPoint, Quaternion.identity).GetComponent<ParticleSystem>();
         particleInstance.Play();
         Destroy(particleInstance.gameObject, particleInstance.main.duration + 0.1f);
     }
