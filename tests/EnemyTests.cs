@@ -3,7 +3,7 @@ using UnityEngine;
 using Xunit;
 using static PlayerTests;
 
-/// <summary>The enemies' jobs: each runs from the example's level as the player walks up to it.</summary>
+/// <summary>The four kinds of enemy and the spawner, each met as the player walks up to it in the example's level.</summary>
 public class EnemyTests
 {
     static float Health => Player.GetComponent<HealthSystem>().health;

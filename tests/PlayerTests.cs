@@ -6,7 +6,7 @@ using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-/// <summary>The player's jobs, run from the example's level on typed input.</summary>
+/// <summary>The player: movement, punches, kicks, water, health, pickups, keys and sounds, on typed input in the example's level.</summary>
 public class PlayerTests
 {
     internal static GameObject Player => GameObject.Find("Player");

@@ -2,7 +2,7 @@ using System;
 using System.IO;
 using Xunit;
 
-/// <summary>Job 1: the start builds a scene, runs frames on typed commands and prints the screen.</summary>
+/// <summary>The start builds a scene, runs frames on typed commands and prints the screen.</summary>
 public class StartTests
 {
     [Fact]

@@ -4,7 +4,7 @@ using UnityEngine;
 using Xunit;
 using static PlayerTests;
 
-/// <summary>Job 15: the camera's effects and the things drawn in the level.</summary>
+/// <summary>The camera's effects and the things drawn in the level.</summary>
 public class VisualsTests
 {
     [Fact]
